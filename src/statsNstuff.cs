@@ -4,7 +4,8 @@ using TMPro;
 public class statsNstuff : MonoBehaviour
 {
     /// <summary>
-    /// 0.25 is full health. Each hit removes 0.05, so five hits reach zero.
+    /// 0.25 is full health. Each hit removes 0.05, so five hits reach zero (within float rounding,
+    /// which leaves a few billionths, so less than half a hit left counts as zero).
     /// </summary>
     public float hp = .25f;
     public int enemyKO;
@@ -45,7 +46,7 @@ public class statsNstuff : MonoBehaviour
         koCounter.GetComponent<TextMeshPro>().text = (enemyKO + newKO).ToString();
         stealthKoCounter.GetComponent<TextMeshPro>().text = (stealthKO + newStealthKO).ToString();
         // gameOvered makes sure the game-over steps run only once.
-        if (hp <= 0 && !gameOvered){
+        if (hp < .025f && !gameOvered){
             gameOvered = true;
             restartButton.SetActive(true);
             
