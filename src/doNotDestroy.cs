@@ -21,7 +21,10 @@ public class doNotDestroy : MonoBehaviour
         // and that copy holds the KO counts.
         if (GameObject.FindGameObjectsWithTag("doNotDestroy").Length > 1)
         {
+            // Hidden at once, as Destroy waits for the end of the frame.
+            gameObject.SetActive(false);
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         statsObj = GameObject.FindGameObjectWithTag("GameController");
@@ -46,6 +49,7 @@ public class doNotDestroy : MonoBehaviour
         stealthKO = newStealth;
     }
     public void GiveInfo(){
+        statsObj = GameObject.FindGameObjectWithTag("GameController");
         statsObj.GetComponent<statsNstuff>().GetInfo(stealthKO, enemyKO);
     }
 
