@@ -75,8 +75,8 @@ public class Trigger : MonoBehaviour
     public void changeMusic(AudioClip snd){
         // The tracker's Update puts its normal clip back one second after no chaseEnemy objects
         // are left.
-        AudioSource thas = GameObject.FindGameObjectWithTag("doNotDestroy").GetComponent<AudioSource>();
-        thas.clip = snd;
-        thas.Play();
+        AudioSource music = GameObject.FindGameObjectWithTag("doNotDestroy").GetComponent<AudioSource>();
+        music.clip = snd;
+        music.Play();
     }    
 }
